@@ -1,0 +1,65 @@
+using System;
+using System.Security.Cryptography;
+
+using CrossPlatformProtectedData;
+using SecureArrays;
+
+namespace EncryptedArray
+{
+    public sealed class CrossPlatformEncryptedByteArray : EncryptedByteArrayBase
+    {
+        public CrossPlatformEncryptedByteArray(SecureArray<byte> plainTextData)
+            : base(plainTextData.Buffer.Length)
+        {
+            this.Protect(plainTextData);
+        }
+
+        #region Additional Entropy
+
+        private readonly byte[] _additionalEntropy = new byte[]
+        {
+            0x00,
+            0x00,
+            0x00,
+            0x00,
+            0x00,
+            0x00,
+            0x00,
+            0x00,
+            0x00,
+            0x00,
+            0x00,
+            0x00,
+            0x00,
+            0x00,
+            0x00,
+            0x00
+        };
+
+        #endregion
+
+        #region Implementation
+
+        protected override void Protect(SecureArray<byte> plainTextData)
+        {
+            if (plainTextData == null)
+            {
+                throw new ArgumentNullException(nameof(plainTextData));
+            }
+
+            using (plainTextData)
+            {
+                try
+                {
+                    this.Protected = ProtectedData.Protect(plainTextData.Buffer, this._additionalEntropy, DataProtectionScope.CurrentUser);
+                }
+                catch (Exception ex)
+                {
+                    throw new InvalidOperationException("failed to create protected data", ex);
+                }
+            }
+        }
+
+        #endregion
+    }
+}
