@@ -7,7 +7,7 @@ using EncryptedArray;
 
 namespace System
 {
-    public static class Extensions
+    public static partial class Extensions
     {
         public static SecureString ToSecureString(this string plainString)
         {

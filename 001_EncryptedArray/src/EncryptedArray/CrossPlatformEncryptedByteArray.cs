@@ -60,6 +60,26 @@ namespace EncryptedArray
             }
         }
 
+        protected override SecureArray<byte> UnProtect()
+        {
+            byte[] plainText = null;
+            try
+            {
+                plainText = ProtectedData.Unprotect(this.Protected, this._additionalEntropy, DataProtectionScope.CurrentUser);
+                SecureArray<byte> plainTextData = new SecureArray<byte>(this.UnencryptedDatalength);
+                Array.Copy(plainText, plainTextData.Buffer, this.UnencryptedDatalength);
+                return plainTextData;
+            }
+            catch (Exception ex)
+            {
+                throw new InvalidOperationException("failed to unprotect data", ex);
+            }
+            finally
+            {
+                SecureArray.Zero(plainText);
+            }
+        }
+
         #endregion
     }
 }

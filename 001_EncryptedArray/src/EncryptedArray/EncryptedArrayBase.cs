@@ -38,6 +38,20 @@ namespace EncryptedArray
             }
         }
 
+        public T this[int i]
+        {
+            set
+            {
+                lock (_lock)
+                {
+                    // Protect takes and disposes the decrypted copy.
+                    SecureArray<T> plainTextData = UnProtect();
+                    plainTextData.Buffer[i] = value;
+                    Protect(plainTextData);
+                }
+            }
+        }
+
         protected T[] Protected { get; set; }
 
         protected virtual void Dispose(bool disposing)

@@ -1,6 +1,6 @@
 namespace System
 {
-    public static class Extensions
+    public static partial class Extensions
     {
         public static EncryptedArray.CrossPlatformEncryptedByteArray ToSecureBytes(this SecureArrays.SecureArray<byte> secureArray)
         {
