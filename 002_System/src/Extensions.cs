@@ -18,7 +18,7 @@ namespace System
 
         public static SecureString ToSecureString(this IEncryptedByteArray encryptedString)
         {
-            return encryptedString.ToSecureArray().Buffer.Select(b => (char)b).ToArray().ToSecureString();
+            return encryptedString.ToSecureArray().ToSecureString();
         }
 
         public static SecureString ToSecureString(this SecureArray<byte> plainString)

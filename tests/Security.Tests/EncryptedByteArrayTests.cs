@@ -47,6 +47,14 @@ namespace Security.Tests
             {
                 Assert.Equal("my secret", encrypted.ToSecureString().ToPlainTextString());
             }
+
+            using (HeldBytes held = new HeldBytes(NewPlainText("my secret")))
+            {
+                byte[] decrypted = held.Decrypted.Buffer;
+
+                Assert.Equal("my secret", held.ToSecureString().ToPlainTextString());
+                Assert.All(decrypted, b => Assert.Equal(0, b));
+            }
         }
 
         [Fact]
@@ -62,6 +70,26 @@ namespace Security.Tests
         private static SecureArray<byte> NewPlainText(string text)
         {
             return SecureStringTests.NewSecureArray(Encoding.UTF8.GetBytes(text));
+        }
+
+        private sealed class HeldBytes : EncryptedArrayBase<byte>, IEncryptedByteArray
+        {
+            public HeldBytes(SecureArray<byte> decrypted)
+                : base(decrypted.Length)
+            {
+                this.Decrypted = decrypted;
+            }
+
+            public SecureArray<byte> Decrypted { get; }
+
+            protected override void Protect(SecureArray<byte> plainTextData)
+            {
+            }
+
+            protected override SecureArray<byte> UnProtect()
+            {
+                return this.Decrypted;
+            }
         }
     }
 }
